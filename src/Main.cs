@@ -248,8 +248,8 @@ public class Main : MonoBehaviour
 
 	void LevelComplete() 
 	{
-        // Integer Range excludes the upper bound, so the result is 0 to 4.
-        victoryClause = UnityEngine.Random.Range(0, 5);
+        // Integer Range excludes the upper bound, so the result is 0 to 3.
+        victoryClause = UnityEngine.Random.Range(0, 4);
 		// Incremented before the victory screen, so the next ResetLevel builds the next level.
 		currentLevel++;
         currentGameState = GameState.victory;
