@@ -4,11 +4,12 @@
 // Mouse=<object name> for the mouse button pressed on that object. After each line it prints what the
 // screen shows.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
-static class Program
+public static class Program
 {
 	static readonly string[] pieceTags = { "valve", "splitter", "heart", "clump", "redcell", "whitecell" };
 
@@ -26,23 +27,29 @@ static class Program
 			int frames;
 			if (words.Length == 0 || !int.TryParse(words[0], out frames))
 				continue;
-			Input.held.Clear();
-			Input.axes.Clear();
-			Input.mousePressedOn = null;
-			foreach (string[] word in words.Skip(1).Select(w => w.Split('=')))
-			{
-				if (word.Length == 1)
-					Input.held.Add(word[0]);
-				else if (word[0] == "Mouse")
-					Input.mousePressedOn = word[1];
-				else
-					Input.axes[word[0]] = float.Parse(word[1], CultureInfo.InvariantCulture);
-			}
+			Hold(words.Skip(1));
 			for (int i = 0; i < frames && !Application.quitRequested; i++)
 			{
 				PlayerLoop.RunFrame();
 			}
 			Show(main);
+		}
+	}
+
+	// Holds these keys, buttons, Axis=value entries and Mouse=<object> alone.
+	public static void Hold(IEnumerable<string> words)
+	{
+		Input.held.Clear();
+		Input.axes.Clear();
+		Input.mousePressedOn = null;
+		foreach (string[] word in words.Select(w => w.Split('=')))
+		{
+			if (word.Length == 1)
+				Input.held.Add(word[0]);
+			else if (word[0] == "Mouse")
+				Input.mousePressedOn = word[1];
+			else
+				Input.axes[word[0]] = float.Parse(word[1], CultureInfo.InvariantCulture);
 		}
 	}
 

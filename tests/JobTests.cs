@@ -141,10 +141,8 @@ public class JobTests
 	{
 		Scenes.Game();
 		Run(1, "Space");
-		Input.mousePressedOn = "origValve";
-		Run(1);
+		Run(1, "Mouse=origValve");
 		Assert.Equal("tubeEnd: 0", GUI.boxes.Single());
-		Input.mousePressedOn = null;
 		Run(1);
 		Assert.Empty(GUI.boxes);
 	}

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,18 +7,10 @@ using Xunit;
 // Plays the start's scene as a player does: held input and frames run.
 static class Play
 {
-	// Runs frames with these keys, buttons and Axis=value entries held.
+	// Runs frames with what the start's input line would hold.
 	public static void Run(int frames, params string[] held)
 	{
-		Input.held.Clear();
-		Input.axes.Clear();
-		foreach (string[] name in held.Select(h => h.Split('=')))
-		{
-			if (name.Length == 1)
-				Input.held.Add(name[0]);
-			else
-				Input.axes[name[0]] = float.Parse(name[1], CultureInfo.InvariantCulture);
-		}
+		Program.Hold(held);
 		for (int i = 0; i < frames; i++)
 		{
 			PlayerLoop.RunFrame();

@@ -146,7 +146,7 @@ namespace UnityEngine
 					coroutines.Remove(routine);
 			}
 			GUI.boxes.Clear();
-			foreach (MonoBehaviour script in Object.FindObjectsOfType<MonoBehaviour>().Where(s => s.started))
+			foreach (MonoBehaviour script in scripts.Where(s => s.started && s.live))
 			{
 				Call(script, "OnGUI", null);
 			}
@@ -163,12 +163,13 @@ namespace UnityEngine
 		{
 			SphereCollider[] colliders = Object.FindObjectsOfType<SphereCollider>();
 			Dictionary<SphereCollider, Vector3> centers = colliders.ToDictionary(c => c, c => c.transform.TransformPoint(c.center));
+			Dictionary<SphereCollider, float> radii = colliders.ToDictionary(c => c, Radius);
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			foreach (SphereCollider body in colliders.Where(c => c.gameObject.rigidbody))
 			{
 				foreach (SphereCollider trigger in colliders.Where(c => c.isTrigger && c.gameObject != body.gameObject))
 				{
-					if ((centers[body] - centers[trigger]).magnitude >= Radius(body) + Radius(trigger))
+					if ((centers[body] - centers[trigger]).magnitude >= radii[body] + radii[trigger])
 						continue;
 					Tuple<Collider, Collider> pair = body.id < trigger.id ? Tuple.Create<Collider, Collider>(body, trigger) : Tuple.Create<Collider, Collider>(trigger, body);
 					if (now.Add(pair) && !touching.Contains(pair))
