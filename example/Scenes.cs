@@ -91,7 +91,11 @@ public static class Scenes
 	{
 		PlayerLoop.Clear();
 		TestSpawnPipes spawner = new GameObject("GameObject").AddComponent<TestSpawnPipes>();
-		spawner.tube = ValvePrefab().GetComponent<PipeSegment>();
+		// Its pieces run 20 along x, the way the camera moves.
+		GameObject tube = PlayerLoop.Prefab("tube");
+		Part(tube, "Root", Vector3.zero);
+		Part(tube, "End", new Vector3(20, 0, 0));
+		spawner.tube = tube.AddComponent<PipeSegment>();
 		spawner.pipesAhead = 3;
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";

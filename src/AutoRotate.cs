@@ -11,7 +11,7 @@ public class AutoRotate : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		// Spins the object around its own right axis every frame.
-		transform.RotateAroundLocal( this.transform.right *10 * Time.deltaTime, 20);
+		// Spins the object around its own right axis, speed radians a second.
+		transform.RotateAroundLocal(Vector3.right, speed * Time.deltaTime);
 	}
 }

@@ -98,7 +98,7 @@ public class Main : MonoBehaviour
                 onScreenText2.text = "Press Start to Play";
                 redCountText.text = string.Empty;
                 creditsText.text = string.Empty;
-                if (!titleScreen)
+                if (titleScreen)
                 {
                     titleScreen.SetActiveRecursively(true);
                 }

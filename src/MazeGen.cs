@@ -286,7 +286,7 @@ public class MazeGen : MonoBehaviour {
 				int angleZ = Random.Range(0,360);
 				int angleX = Random.Range(0,360);
 				int angleY = Random.Range(0,360);
-				newWhiteCell.rigidbody.velocity = 20*valve.transform.forward * Time.deltaTime;
+				newWhiteCell.rigidbody.velocity = 20*valve.transform.forward;
 				// choose random position
 				float xOff = Random.Range(-5,5);
 				float yOff = Random.Range(-5,5);
@@ -310,7 +310,7 @@ public class MazeGen : MonoBehaviour {
 							int angleZ = Random.Range(0,360);
 							int angleX = Random.Range(0,360);
 							int angleY = Random.Range(0,360);
-							newRedCell.rigidbody.velocity = 20*valve.transform.forward * Time.deltaTime;
+							newRedCell.rigidbody.velocity = 20*valve.transform.forward;
 							// choose random position
 							float xOff = Random.Range(-5,5);
 							float yOff = Random.Range(-5,5);

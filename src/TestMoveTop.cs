@@ -30,9 +30,9 @@ public class TestMoveTop : MonoBehaviour
         
         float tubeEnd = currentPipe.tubeEnd.position.x;
         debugText = "posX: " + posX + "\ntubeEnd: " + tubeEnd;
-        // Fires when the camera is left of the current piece's end, so each frame that holds true
-        // adds one piece and advances by one.
-        if (posX < tubeEnd)
+        // Fires when the camera has passed the current piece's end: one piece is added ahead and
+        // the current piece advances by one.
+        if (posX > tubeEnd)
         {
             PipeSegment lastPipe = spawner.pipes[spawner.pipes.Count - 1];
             spawner.SpawnNewTube(lastPipe);

@@ -134,6 +134,14 @@ public class JobTests
 		Quaternion before = main.titleHeart.transform.rotation;
 		Run(1);
 		Assert.NotEqual(before, main.titleHeart.transform.rotation);
+		// It turns about its own right axis, speed radians a second.
+		main.titleHeart.transform.rotation = Quaternion.Euler(0, 90, 0);
+		Vector3 right = main.titleHeart.transform.right;
+		Vector3 forward = main.titleHeart.transform.forward;
+		Run(1);
+		Assert.Equal(0, (main.titleHeart.transform.right - right).magnitude, 3);
+		float turn = main.titleHeart.GetComponent<AutoRotate>().speed * Time.deltaTime;
+		Assert.Equal(2 * System.Math.Sin(turn / 2), (main.titleHeart.transform.forward - forward).magnitude, 3);
 	}
 
 	[Fact]
@@ -148,17 +156,17 @@ public class JobTests
 	}
 
 	[Fact]
-	public void ThePipeSceneChainsPiecesWhileTheCameraIsLeftOfTheCurrentEnd()
+	public void ThePipeSceneSpawnsAPieceAheadEachTimeTheCameraPassesTheCurrentEnd()
 	{
 		Scenes.Pipes();
 		Run(1);
 		TestSpawnPipes spawner = GameObject.Find("GameObject").GetComponent<TestSpawnPipes>();
 		Assert.Equal(3, spawner.pipes.Count);
-		Run(2, "A");
-		Assert.Equal(-22, Camera.mainCamera.transform.position.x);
-		Assert.Equal(5, spawner.pipes.Count);
-		Run(3);
-		Assert.Equal(8, spawner.pipes.Count);
+		Run(5, "A");
+		Assert.Equal(-25, Camera.mainCamera.transform.position.x);
+		Assert.Equal(3, spawner.pipes.Count);
+		Run(26, "D");
+		Assert.Equal(4, spawner.pipes.Count);
 		for (int i = 1; i < spawner.pipes.Count; i++)
 		{
 			Assert.Equal(spawner.pipes[i - 1].tubeEnd.position, spawner.pipes[i].transform.position);
