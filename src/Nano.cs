@@ -27,7 +27,7 @@ public class Nano : MonoBehaviour {
 	private float splitEntryTime = 0;
 	private bool isSplitting = false;
 	private bool isChoiceLocked = false;
-	private int lastChoice = 0;
+	private int lastChoice = NONE;
 	
 	private int redCellCount = 0;
 	
@@ -91,9 +91,8 @@ public class Nano : MonoBehaviour {
 		
 		bool foundHeart = false;
 		
-		// The literals 1 and 2 match LEFT and RIGHT. Left pairs with the splitValveLeft valve
-		// placed at "door1".
-		if(choice == 1) {
+		// Left pairs with the splitValveLeft valve placed at "door1".
+		if(choice == LEFT) {
 			foreach (Transform child in currentSplitter.transform) {
 				// If the fork holds the heart directly, the joint is dropped so the craft leaves
 				// the pipe axis, and the answer check is skipped.
@@ -121,7 +120,7 @@ public class Nano : MonoBehaviour {
 				}
 			}
 		}
-		else if(choice == 2) {
+		else if(choice == RIGHT) {
 			foreach (Transform child in currentSplitter.transform) {
 				if(child.tag == "heart") {
 					Debug.Log("we found the heart right " + child.name);
@@ -196,10 +195,10 @@ public class Nano : MonoBehaviour {
 		}
 
 		// This list includes the parent itself and skips inactive objects.
-		Transform[] shapesInFormation = parent.GetComponentsInChildren<Transform>();
-		foreach(Transform go in shapesInFormation) { 
-			if(go.name == name) {
-				return go;
+		Transform[] children = parent.GetComponentsInChildren<Transform>();
+		foreach(Transform child in children) { 
+			if(child.name == name) {
+				return child;
 			}
 		}
 		return null;
@@ -283,7 +282,7 @@ public class Nano : MonoBehaviour {
 			
 			splitEntryTime = Time.time;
 			isSplitting = true;
-			lastChoice = 0;
+			lastChoice = NONE;
 		}
 	}
 	
