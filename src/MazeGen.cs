@@ -20,7 +20,7 @@ public class MazeGen : MonoBehaviour {
 	public Nano nano;
 
 	private SoftJointLimit theLimit = new SoftJointLimit();
-	private GameObject firstValve;
+	private GameObject lastPiece;
 
 	
 	void Start () {
@@ -36,12 +36,12 @@ public class MazeGen : MonoBehaviour {
 	/// size is at least 1 the loop always ends on a splitter.
 	/// </summary>
 	public void GenerateLevel(int size) {
-		firstValve = (GameObject)Instantiate(valvePrefab, Vector3.zero, Quaternion.identity);
-		firstValve.name = "origValve";
+		lastPiece = (GameObject)Instantiate(valvePrefab, Vector3.zero, Quaternion.identity);
+		lastPiece.name = "origValve";
 		
 		// reconnect the existing joint
 		if(nano.GetComponent<ConfigurableJoint>()) {
-			nano.GetComponent<ConfigurableJoint>().connectedBody = firstValve.GetComponent<Rigidbody>();
+			nano.GetComponent<ConfigurableJoint>().connectedBody = lastPiece.GetComponent<Rigidbody>();
 			// Saved so that a joint rebuilt after the craft destroys its own, on death or at the
 			// heart, gets the same limit. Until a joint has been read, the default limit is used.
 			theLimit = nano.GetComponent<ConfigurableJoint>().linearLimit;
@@ -49,7 +49,7 @@ public class MazeGen : MonoBehaviour {
 		// apply a new one
 		else {
 			ConfigurableJoint joint = nano.gameObject.AddComponent<ConfigurableJoint>();
-			joint.connectedBody = firstValve.GetComponent<Rigidbody>();
+			joint.connectedBody = lastPiece.GetComponent<Rigidbody>();
 			// Only z motion stays free, so the craft slides along the pipe but cannot drift off
 			// its axis.
 			joint.xMotion = ConfigurableJointMotion.Locked;
@@ -63,12 +63,12 @@ public class MazeGen : MonoBehaviour {
 						
 			// Any piece whose name contains "splitter" is treated as a fork here, so valve names
 			// must never contain it.
-			if(firstValve.transform.name.Contains("splitter")) {
+			if(lastPiece.transform.name.Contains("splitter")) {
 				GameObject newLeftValve = (GameObject)Instantiate(valvePrefab);
 				// Nano.Turn finds the door valves by the "splitValveLeft" and "splitValveRight"
 				// prefixes, so these names must match it.
 				newLeftValve.name = "splitValveLeft" + i;
-				Transform leftEntry = firstValve.transform.FindChild("door1");
+				Transform leftEntry = lastPiece.transform.FindChild("door1");
 				newLeftValve.transform.rotation = leftEntry.rotation;
 				newLeftValve.transform.position = leftEntry.position;
 				AddClumpToValve(newLeftValve);
@@ -76,7 +76,7 @@ public class MazeGen : MonoBehaviour {
 
 				GameObject newRightValve = (GameObject)Instantiate(valvePrefab);
 				newRightValve.name = "splitValveRight" + i;
-				Transform rightEntry = firstValve.transform.FindChild("door2");
+				Transform rightEntry = lastPiece.transform.FindChild("door2");
 				newRightValve.transform.rotation = rightEntry.rotation;
 				newRightValve.transform.position = rightEntry.position;
 				AddClumpToValve(newRightValve);
@@ -85,48 +85,48 @@ public class MazeGen : MonoBehaviour {
 				// Both branches hang under the splitter, but only one randomly picked branch
 				// continues and the other is a dead end. The heart ends up below the continued
 				// branch, which is where Nano.CheckAnswer looks for it.
-				newLeftValve.transform.parent = firstValve.transform;
-				newRightValve.transform.parent = firstValve.transform;
+				newLeftValve.transform.parent = lastPiece.transform;
+				newRightValve.transform.parent = lastPiece.transform;
 
 				if(Random.Range(0,2) == 0) {
-					firstValve = newLeftValve;
+					lastPiece = newLeftValve;
 				}
 				else {
-					firstValve = newRightValve;
+					lastPiece = newRightValve;
 				}
 			}
 			else if(Random.Range(0, 3) == 0) {
 				GameObject newsplitter = (GameObject)Instantiate(splitterPrefab);
 				newsplitter.name = "splitter" + i;
-				PipeSegment ps = (PipeSegment)firstValve.GetComponent("PipeSegment");
-				newsplitter.transform.rotation = firstValve.transform.rotation;
+				PipeSegment ps = (PipeSegment)lastPiece.GetComponent("PipeSegment");
+				newsplitter.transform.rotation = lastPiece.transform.rotation;
 				newsplitter.transform.position = ps.tubeEnd.position;
-				newsplitter.transform.parent = firstValve.transform;
-				firstValve = newsplitter;
+				newsplitter.transform.parent = lastPiece.transform;
+				lastPiece = newsplitter;
 				i++;
 			}
 			else {
 				GameObject newValve = (GameObject)Instantiate(valvePrefab);
 				newValve.name = "valve" + i;
-				PipeSegment loc = (PipeSegment)firstValve.GetComponent("PipeSegment");
-				newValve.transform.rotation = firstValve.transform.rotation;
+				PipeSegment loc = (PipeSegment)lastPiece.GetComponent("PipeSegment");
+				newValve.transform.rotation = lastPiece.transform.rotation;
 				// Places the next valve 180 units ahead of this piece's root. A root at (0,0,0)
 				// facing +z gives (0,0,180).
-				newValve.transform.position = loc.tubeRoot.position + ((180) * (firstValve.transform.forward));
-				newValve.transform.parent = firstValve.transform;
+				newValve.transform.position = loc.tubeRoot.position + 180 * lastPiece.transform.forward;
+				newValve.transform.parent = lastPiece.transform;
 				AddClumpToValve(newValve);
 				AddCellsToValve(newValve);
-				firstValve = newValve;
+				lastPiece = newValve;
 			}
 		
 		}
 		
 		
 		// Caps the last fork with its two door valves so the heart can sit behind one of them.
-		if(firstValve.transform.name.Contains("splitter")) {
+		if(lastPiece.transform.name.Contains("splitter")) {
 				GameObject newLeftValve = (GameObject)Instantiate(valvePrefab);
 				newLeftValve.name = "splitValveLeft" + i;
-				Transform leftEntry = firstValve.transform.FindChild("door1");
+				Transform leftEntry = lastPiece.transform.FindChild("door1");
 				newLeftValve.transform.rotation = leftEntry.rotation;
 				newLeftValve.transform.position = leftEntry.position;
 				AddClumpToValve(newLeftValve);
@@ -134,20 +134,20 @@ public class MazeGen : MonoBehaviour {
 
 				GameObject newRightValve = (GameObject)Instantiate(valvePrefab);
 				newRightValve.name = "splitValveRight" + i;
-				Transform rightEntry = firstValve.transform.FindChild("door2");
+				Transform rightEntry = lastPiece.transform.FindChild("door2");
 				newRightValve.transform.rotation = rightEntry.rotation;
 				newRightValve.transform.position = rightEntry.position;
 				AddClumpToValve(newRightValve);
 				AddCellsToValve(newRightValve);
 
-				newLeftValve.transform.parent = firstValve.transform;
-				newRightValve.transform.parent = firstValve.transform;
+				newLeftValve.transform.parent = lastPiece.transform;
+				newRightValve.transform.parent = lastPiece.transform;
 
 				if(Random.Range(0,2) == 0) {
-					firstValve = newLeftValve;
+					lastPiece = newLeftValve;
 				}
 				else {
-					firstValve = newRightValve;
+					lastPiece = newRightValve;
 				}
 			}
 		
@@ -156,18 +156,18 @@ public class MazeGen : MonoBehaviour {
 		newHeart.name = "heart";
 		// Parenting the heart under the last piece keeps it a descendant of the correct door
 		// valve.
-		newHeart.transform.parent = firstValve.transform;
+		newHeart.transform.parent = lastPiece.transform;
 		
-		if(firstValve.transform.name.Contains("splitter")) {
+		if(lastPiece.transform.name.Contains("splitter")) {
 			if(Random.Range(0,2) == 0) {
-				Transform leftEntry = firstValve.transform.FindChild("door1");
+				Transform leftEntry = lastPiece.transform.FindChild("door1");
 				newHeart.transform.rotation = leftEntry.rotation;
 				newHeart.transform.position = leftEntry.position + 20*leftEntry.transform.forward;
 				newHeart.transform.FindChild("entryPoint").position = leftEntry.position;
 				newHeart.transform.FindChild("entryPoint").rotation = leftEntry.rotation;
 			}
 			else {
-				Transform rightEntry = firstValve.transform.FindChild("door2");
+				Transform rightEntry = lastPiece.transform.FindChild("door2");
 				newHeart.transform.rotation = rightEntry.rotation;
 				newHeart.transform.position = rightEntry.position + 20*rightEntry.transform.forward;
 				newHeart.transform.FindChild("entryPoint").position = rightEntry.position;
@@ -175,16 +175,14 @@ public class MazeGen : MonoBehaviour {
 			}
 		}
 		else {
-			PipeSegment loc = (PipeSegment)firstValve.GetComponent("PipeSegment");
-			newHeart.transform.rotation = firstValve.transform.rotation;
-			newHeart.transform.position = loc.tubeRoot.position + ((180) * (firstValve.transform.forward));
+			PipeSegment loc = (PipeSegment)lastPiece.GetComponent("PipeSegment");
+			newHeart.transform.rotation = lastPiece.transform.rotation;
+			newHeart.transform.position = loc.tubeRoot.position + 180 * lastPiece.transform.forward;
 		}
 		
 		// Camera height follows the heart's z only. A heart at z = 1000 puts the camera at (0,
 		// 700, 0).
-		float zPos = newHeart.transform.position.z;
-		float camPosZ = zPos * 0.7f;
-		overheadCamera.transform.position = new Vector3(0, camPosZ, 0);
+		overheadCamera.transform.position = new Vector3(0, newHeart.transform.position.z * 0.7f, 0);
 		main.levelLoaded = true;
 	}
 	
@@ -195,45 +193,45 @@ public class MazeGen : MonoBehaviour {
 	/// throw.
 	/// </summary>
 	public void ClearLevel() {
-		GameObject[] t1 = GameObject.FindGameObjectsWithTag("valve");
-		GameObject[] t2 = GameObject.FindGameObjectsWithTag("heart");
-		GameObject[] t3 = GameObject.FindGameObjectsWithTag("clump");
-		GameObject[] t4 = GameObject.FindGameObjectsWithTag("splitter");
-		GameObject[] t5 = GameObject.FindGameObjectsWithTag("redcell");
-		GameObject[] t6 = GameObject.FindGameObjectsWithTag("whitecell");
+		GameObject[] valves = GameObject.FindGameObjectsWithTag("valve");
+		GameObject[] hearts = GameObject.FindGameObjectsWithTag("heart");
+		GameObject[] clumps = GameObject.FindGameObjectsWithTag("clump");
+		GameObject[] splitters = GameObject.FindGameObjectsWithTag("splitter");
+		GameObject[] redCells = GameObject.FindGameObjectsWithTag("redcell");
+		GameObject[] whiteCells = GameObject.FindGameObjectsWithTag("whitecell");
 		
-		if(t1 != null) {
-			foreach(GameObject go in t1) {
+		if(valves != null) {
+			foreach(GameObject go in valves) {
 				Destroy(go);
 			}
 		}
 		
-		if(t2 != null) {
-			foreach(GameObject go in t2) {
+		if(hearts != null) {
+			foreach(GameObject go in hearts) {
 				Destroy(go);
 			}
 		}
 		
-		if(t3 != null) {
-			foreach(GameObject go in t3) {
+		if(clumps != null) {
+			foreach(GameObject go in clumps) {
 				Destroy(go);
 			}
 		}
 		
-		if(t4 != null) {
-			foreach(GameObject go in t4) {
+		if(splitters != null) {
+			foreach(GameObject go in splitters) {
 				Destroy(go);
 			}
 		}
 		
-		if(t5 != null) {
-			foreach(GameObject go in t5) {
+		if(redCells != null) {
+			foreach(GameObject go in redCells) {
 				Destroy(go);
 			}
 		}
 		
-		if(t6 != null) {
-			foreach(GameObject go in t6) {
+		if(whiteCells != null) {
+			foreach(GameObject go in whiteCells) {
 				Destroy(go);
 			}
 		}
